@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Plays clips whose names contain "music" back to back, picked at random with repeats allowed, and
+/// stops while sound is off.
+/// </summary>
+public class SoundMusicController : MonoBehaviour {
+	AudioSource audioSource;
+	
+	public static List<AudioClip> list_font_music = new List<AudioClip>();
+	
+	void Awake(){
+		if (list_font_music.Count == 0) {
+			List<AudioClip> templist_font_music = new List<AudioClip> ();
+			var audioClipsFromResources = Resources.LoadAll<AudioClip> ("Sounds/");
+			for (int i = 0; i < audioClipsFromResources.Length; i++) {
+				if (audioClipsFromResources [i].name.Contains ("music")) {
+					templist_font_music.Add (audioClipsFromResources [i]);
+				}
+			}
+
+			list_font_music = templist_font_music;
+		}
+	}
+	
+	// Use this for initialization
+	void Start () {
+		audioSource = GetComponent<AudioSource>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (StaticParams.isSound) {
+			
+			if (!audioSource.isPlaying) {
+				// Needs at least one music clip, or the index is out of range.
+				audioSource.clip = list_font_music[UnityEngine.Random.Range(0, list_font_music.Count)];
+				audioSource.Play();
+			}
+
+		}else{
+			audioSource.Stop();
+		}
+	}	
+
+}

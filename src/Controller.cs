@@ -106,6 +106,7 @@ public class Controller : MonoBehaviour {
 		}
 
 		list_ZombiesOnTerrain.Clear ();
+		StaticParams.counterZombiesOnTerrainNow = 0;
 
 		StartCoroutine (Spawner ());
 

@@ -36,6 +36,7 @@ public class ZombieController : MonoBehaviour {
 	IEnumerator DistanceChecker(){
 		while (!isZombieDead) {
 			yield return new WaitForSeconds(0.1f);
+			if (isZombieDead) break;
 
 			distance = Vector3.Distance(player.transform.position, transform.position);
 

@@ -564,14 +564,9 @@ namespace UnityEngine {
 		public static GUIStyle none = new GUIStyle ();
 	}
 
+	/// <summary>Nothing is drawn, so a tap reaches any button.</summary>
 	public struct Rect {
-		public float x, y, width, height;
-
 		public Rect (float x, float y, float width, float height) {
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 

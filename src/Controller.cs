@@ -72,11 +72,11 @@ public class Controller : MonoBehaviour {
 		while (true) {
 			if (StaticParams.counterZombiesOnTerrainNow < StaticParams.targetCountZombiesOnTerrain && StaticParams.isGameOver == false) {
 					SpawnZombie ();
+			}
 
-				if (PlayerController.life < 1) {
-					StaticParams.isGameOver = true;
-					GameOver ();
-				}
+			if (PlayerController.life < 1) {
+				StaticParams.isGameOver = true;
+				GameOver ();
 			}
 			yield return new WaitForSeconds (0.1f);
 		}
@@ -116,6 +116,10 @@ public class Controller : MonoBehaviour {
 			SpawnZombie ();
 		}
 
+		GameObject goOldHeart = GameObject.FindGameObjectWithTag ("Heart");
+		if (goOldHeart) {
+			Destroy (goOldHeart);
+		}
 		SpawnHeart ();
 
 		// Integer Random.Range excludes the upper bound, so any index from 0 to Count-1;
@@ -221,7 +225,7 @@ public class Controller : MonoBehaviour {
 		GameObject goLastSpawned = (GameObject)Instantiate (_goWhichWillBeDropped, new Vector3(
 			go.GetComponent<Collider>().bounds.center.x + UnityEngine.Random.Range(-go.GetComponent<Collider>().bounds.extents.x,go.GetComponent<Collider>().bounds.extents.x),
 			go.transform.position.y,
-			go.transform.position.z + UnityEngine.Random.Range(-go.GetComponent<Collider>().bounds.extents.z,go.GetComponent<Collider>().bounds.extents.z)
+			go.GetComponent<Collider>().bounds.center.z + UnityEngine.Random.Range(-go.GetComponent<Collider>().bounds.extents.z,go.GetComponent<Collider>().bounds.extents.z)
 		), Quaternion.Euler(0f, UnityEngine.Random.Range(0,360), 0f));
 		
 		goLastSpawned.transform.parent = ZombiesParent.transform;

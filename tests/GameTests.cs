@@ -34,7 +34,7 @@ public class GameTests {
 		}
 	}
 
-	/// <summary>Two hits or more free a slot for Spawner, which checks life.</summary>
+	/// <summary>Spawner checks life every 0.1 s, whatever the zombie count.</summary>
 	void EndRound (int hits) {
 		PlayerController.life = hits;
 		Crowd (hits);
@@ -143,10 +143,11 @@ public class GameTests {
 		Run (2f);
 		Tap ();
 		Assert.False (StaticParams.isGameOver || goTextStart.activeSelf);
-		EndRound (2);
+		// One hit leaves 50 zombies of the 51, so Spawner adds none.
+		EndRound (1);
 		Assert.True (StaticParams.isGameOver);
 		Assert.Equal ("Best\n3", Text ("TextBest"));
-		Assert.Equal ("Your Result\n2", Text ("TextYouRes"));
+		Assert.Equal ("Your Result\n1", Text ("TextYouRes"));
 		Assert.Equal (2, interstitial.shownCount);
 	}
 

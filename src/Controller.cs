@@ -110,9 +110,8 @@ public class Controller : MonoBehaviour {
 
 		StartCoroutine (Spawner ());
 
-		// An initial crowd of 50, the default of targetCountZombiesOnTerrain, appears at once
-		// instead of one per 0.1 s tick.
-		for (int i = 0; i < 50; i++) {
+		// The initial crowd appears at once instead of one per 0.1 s tick.
+		for (int i = 0; i < StaticParams.targetCountZombiesOnTerrain; i++) {
 			SpawnZombie ();
 		}
 
@@ -125,8 +124,7 @@ public class Controller : MonoBehaviour {
 		// Integer Random.Range excludes the upper bound, so any index from 0 to Count-1;
 		// list_RoadParts must not be empty.
 		player.transform.position = list_RoadParts [UnityEngine.Random.Range (0, list_RoadParts.Count)].transform.position;
-		// (0, 0, 0, 1) is the identity rotation.
-		player.transform.rotation = new Quaternion (0f, 0f, 0f, 1f);
+		player.transform.rotation = Quaternion.identity;
 	}
 
 	void GameOver(){

@@ -27,7 +27,7 @@ public class Controller : MonoBehaviour {
 	private Text TextH;
 	private Text TextS;
 
-	private AdmobVNTIS_Interstitial interstital;
+	private AdmobVNTIS_Interstitial interstitial;
 	private AdmobVNTIS banner;
 
 	bool isAllowRestart;
@@ -57,8 +57,8 @@ public class Controller : MonoBehaviour {
 		goTextYouRes.SetActive (false);
 
 
-		interstital = (AdmobVNTIS_Interstitial)GameObject.Find ("AdmobVNTISInterstitialObject").GetComponent ("AdmobVNTIS_Interstitial");
-		interstital.prepareInterstitial ();
+		interstitial = (AdmobVNTIS_Interstitial)GameObject.Find ("AdmobVNTISInterstitialObject").GetComponent ("AdmobVNTIS_Interstitial");
+		interstitial.prepareInterstitial ();
 
 		banner = (AdmobVNTIS)GameObject.Find ("AdmobVNTISObject").GetComponent ("AdmobVNTIS");
 	}
@@ -160,8 +160,8 @@ public class Controller : MonoBehaviour {
 
 
 		// Shows the loaded ad, then requests the next one for the following game over.
-		interstital.showInterstitial ();
-		interstital.prepareInterstitial ();
+		interstitial.showInterstitial ();
+		interstitial.prepareInterstitial ();
 
 	}
 

@@ -8,19 +8,19 @@ using System.Collections.Generic;
 public class SoundEffectZombie : MonoBehaviour {
 	AudioSource audioSource;
 	
-	public static List<AudioClip> list_font_music = new List<AudioClip>();
+	public static List<AudioClip> list_zombie_sounds = new List<AudioClip>();
 	
 	void Awake(){
-		if (list_font_music.Count == 0) { 
-			List<AudioClip> templist_font_music = new List<AudioClip> ();
+		if (list_zombie_sounds.Count == 0) { 
+			List<AudioClip> templist_zombie_sounds = new List<AudioClip> ();
 			var audioClipsFromResources = Resources.LoadAll<AudioClip> ("Sounds/");
 			for (int i = 0; i < audioClipsFromResources.Length; i++) {
 				if (audioClipsFromResources [i].name.Contains ("zombie")) {
-					templist_font_music.Add (audioClipsFromResources [i]);
+					templist_zombie_sounds.Add (audioClipsFromResources [i]);
 				}
 			}
 			
-			list_font_music = templist_font_music;
+			list_zombie_sounds = templist_zombie_sounds;
 		}
 	}
 	
@@ -34,7 +34,7 @@ public class SoundEffectZombie : MonoBehaviour {
 		if (StaticParams.isSound) {
 			
 			if (!audioSource.isPlaying) {
-				audioSource.clip = list_font_music[UnityEngine.Random.Range(0, list_font_music.Count)];
+				audioSource.clip = list_zombie_sounds[UnityEngine.Random.Range(0, list_zombie_sounds.Count)];
 				audioSource.Play();
 			}
 			

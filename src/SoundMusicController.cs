@@ -8,19 +8,19 @@ using System.Collections.Generic;
 public class SoundMusicController : MonoBehaviour {
 	AudioSource audioSource;
 	
-	public static List<AudioClip> list_font_music = new List<AudioClip>();
+	public static List<AudioClip> list_music = new List<AudioClip>();
 	
 	void Awake(){
-		if (list_font_music.Count == 0) {
-			List<AudioClip> templist_font_music = new List<AudioClip> ();
+		if (list_music.Count == 0) {
+			List<AudioClip> templist_music = new List<AudioClip> ();
 			var audioClipsFromResources = Resources.LoadAll<AudioClip> ("Sounds/");
 			for (int i = 0; i < audioClipsFromResources.Length; i++) {
 				if (audioClipsFromResources [i].name.Contains ("music")) {
-					templist_font_music.Add (audioClipsFromResources [i]);
+					templist_music.Add (audioClipsFromResources [i]);
 				}
 			}
 
-			list_font_music = templist_font_music;
+			list_music = templist_music;
 		}
 	}
 	
@@ -35,7 +35,7 @@ public class SoundMusicController : MonoBehaviour {
 			
 			if (!audioSource.isPlaying) {
 				// Needs at least one music clip, or the index is out of range.
-				audioSource.clip = list_font_music[UnityEngine.Random.Range(0, list_font_music.Count)];
+				audioSource.clip = list_music[UnityEngine.Random.Range(0, list_music.Count)];
 				audioSource.Play();
 			}
 
